@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 
@@ -24,6 +25,13 @@ namespace spacegame.GameEngine
         public float rot;
         public float dist;
         public int WeapType;
+
+        /// <summary>
+        /// The slot's place on the Weapons screen, from the ship's centre: rot and dist scaled so
+        /// that the 100x100 icons sit around the ship's picture. Y points up.
+        /// </summary>
+        public int X { get { return (int)(Math.Cos(rot) * dist * 6); } }
+        public int Y { get { return -(int)(Math.Sin(rot) * dist * 6); } }
     }
 
     public class Settings

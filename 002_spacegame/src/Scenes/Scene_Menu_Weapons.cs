@@ -28,7 +28,7 @@ namespace spacegame.Scenes
             {
                 if (slotImages[i] != null)
                 {
-                    // WeapType indexes wepType_Image, so it needs to be in the range 0..3.
+                    // WeapType indexes wepType_Image, so it needs to be in the range 0..4.
                     slotImages[i].Image = wepType_Image[Global.Slots[i].WeapType];
 
 
@@ -84,13 +84,13 @@ namespace spacegame.Scenes
 
               label1 = new _Button(new Rectangle(262, 170, 800, 100), "0");
               label2 = new _Button(new Rectangle(262, 280, 800, 100), "Plasma");
-              ship_pic = new _Image(new Vector2(520f, 400f), Global.Ships[Global.CurrentShip]);
+              ship_pic = new _Image(new Vector2(520f, 400f), Global.Ships[Global.CurrentShip].bigImage);
 
-              frame = new _Image(new Rectangle(-200,-200,100,100),Global.i_weapselect);
+              frame = new _Image(new Rectangle(-200,-200,100,100),Global.i_frame);
               frame.Alpha = 0.5f;
 
               slotImages = new _Image[Global.Slots.Count];
-              wepType_Image = new Texture2D[]{Global.i_wep0,Global.i_wep1,Global.i_wep2,Global.i_wep3};
+              wepType_Image = new Texture2D[]{Global.i_e_icon,Global.i_b_icon,Global.i_g_icon,Global.i_m_icon,Global.i_bo_icon};
 
               // With exactly six slots the last one is hidden from the selector.
               if (Global.Slots.Count == 6)
@@ -106,6 +106,7 @@ namespace spacegame.Scenes
 
               ship_pic.move_y = Global.Slots[0].Y;
               ship_pic.move_x = Global.Slots[0].X;
+              Elements.Add(ship_pic);
               // Slots are placed two per pass. Once d reaches 0, the else branch resets i and the
               // loop ends.
               while (d > 0)
@@ -119,7 +120,9 @@ namespace spacegame.Scenes
                       if (d > 0)
                       {
                           // The slot's Y is negated for screen placement.
-                          slotImages[i] = new _Image(new Rectangle(Global.Slots[i].X, -Global.Slots[i].Y, 100, 100), Global.i_wep0);
+                          // Slot places are taken from the centre of the ship's picture.
+                          slotImages[i] = new _Image(new Rectangle(570 + Global.Slots[i].X, 450 - Global.Slots[i].Y, 100, 100), Global.i_e_icon);
+                          Elements.Add(slotImages[i]);
 
                           // The index is copied per iteration so each click lambda captures its
                           // own slot number rather than the shared i.
@@ -138,6 +141,29 @@ namespace spacegame.Scenes
                       }
                   }
               }
+
+            Elements.Add(frame);
+            Elements.Add(label1);
+            Elements.Add(label2);
+
+            next = new _Button(new Rectangle(100, 170, 70, 100), "<");
+            next.Click += prevSlot_Click;
+            Elements.Add(next);
+            next = new _Button(new Rectangle(180, 170, 70, 100), ">");
+            next.Click += nextSlot_Click;
+            Elements.Add(next);
+
+            // Beam, Missile and Bomb are offered once their achievements are reached.
+            var unlocks = new System.Collections.Generic.Dictionary<int, string> { { 1, "BEAM" }, { 3, "MISSILE" }, { 4, "BOMB" } };
+            int n = 0;
+            foreach (var weapon in Global.Weapons)
+            {
+                if (unlocks.ContainsKey(weapon.Key) && !UnlockManager.isAchieved(unlocks[weapon.Key])) continue;
+                next = new _Button(new Rectangle(100, 280 + 60 * n++, 150, 50), weapon.Value);
+                next.UserData = weapon.Key;
+                next.Click += b_Click;
+                Elements.Add(next);
+            }
 
             refr();
         }

@@ -8,6 +8,8 @@ using spacegame.Scenes;
 namespace spacegame.Scenes {
     public class _Image : _Element{
         public Texture2D Image;
+        public float Alpha = 1f;
+        public int move_x = 0, move_y = 0; // сдвиг рисунка
         public void setImage(Texture2D img) {
             Image = img;
             // Resizes to the new texture but keeps the position.
@@ -21,9 +23,15 @@ namespace spacegame.Scenes {
             Image = image;
             Frame = false;
         }
+        public _Image(Rectangle bounds, Texture2D image) : base(bounds) {
+            Image = image;
+            Frame = false;
+        }
         public override void Draw(SpriteBatch spriteBatch) {
             // Stretched to bounds at layer depth 1.
-            spriteBatch.Draw(Image, bounds, null, Color.White, 0f, Vector2.Zero, SpriteEffects.None, 1f);
+            Rectangle b = bounds;
+            b.Offset(move_x, move_y);
+            spriteBatch.Draw(Image, b, null, Color.White * Alpha, 0f, Vector2.Zero, SpriteEffects.None, 1f);
             base.Draw(spriteBatch);
         }
     }
