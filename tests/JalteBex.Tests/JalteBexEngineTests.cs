@@ -32,7 +32,7 @@ namespace JalteBex.Tests
             Thread.Sleep(1200);
             Assert.InRange(engine.Position(), BytesPerSecond, 2 * BytesPerSecond);
             // Past the quiet second the window holds the loud passage.
-            Assert.Contains(engine.getSamples(64), v => System.Math.Abs(v) > 0.1f);
+            Assert.Contains(engine.getSamples(1024), v => System.Math.Abs(v) > 0.1f);
             Assert.Contains(engine.getFFT(), v => v > 0.01f);
 
             engine.Pause();

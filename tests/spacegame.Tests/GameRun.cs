@@ -32,7 +32,7 @@ namespace spacegame.Tests
             var info = new ProcessStartInfo("mono", "spacegame.exe") { WorkingDirectory = Folder, UseShellExecute = false };
             process = Process.Start(info);
             WaitFor(() => (window = Xdotool("search --name ^RhythmShooter").Split('\n')[0]) != "");
-            Thread.Sleep(1500);
+            Thread.Sleep(3000);
         }
 
         public string Read(string name)
@@ -58,7 +58,7 @@ namespace spacegame.Tests
             Xdotool($"mousemove --window {window} {x + (size[0] - 1024) / 2} {y + (size[1] - 768) / 2}");
             Thread.Sleep(150);
             Xdotool("mousedown " + button);
-            Thread.Sleep(150);
+            Thread.Sleep(300);
             Xdotool("mouseup " + button);
             Thread.Sleep(1000);
         }
@@ -84,6 +84,33 @@ namespace spacegame.Tests
                 Assert.True(DateTime.Now < end, "timed out");
                 Thread.Sleep(250);
             }
+        }
+
+        /// <summary>
+        /// Answers the game's file dialog: the path typed and Enter, or Escape for Cancel when null.
+        /// </summary>
+        public void Pick(string path)
+        {
+            string dialog = "";
+            WaitFor(() => (dialog = Xdotool("search --name ^Open$").Split('\n')[0]) != "");
+            Thread.Sleep(500);
+            Xdotool("windowfocus " + dialog);
+            if (path != null) Xdotool("type --delay 20 " + path);
+            Keys(path == null ? "Escape" : "Return");
+        }
+
+        /// <summary>
+        /// A song of tones whose pitch and loudness change, made with ffmpeg; the file's name is
+        /// its title in the game.
+        /// </summary>
+        public static string Song(string name, int seconds)
+        {
+            var path = Path.Combine(Path.GetTempPath(), name);
+            var ffmpeg = Process.Start(new ProcessStartInfo("ffmpeg", "-y -v error -f lavfi -i sine=f=220:d=" + seconds +
+                " -f lavfi -i sine=f=880:d=" + seconds + " -filter_complex amix,volume='0.3+0.7*abs(sin(t*3))':eval=frame -ac 2 " + path) { UseShellExecute = false });
+            ffmpeg.WaitForExit();
+            Assert.Equal(0, ffmpeg.ExitCode);
+            return path;
         }
 
         static string Xdotool(string arguments)
