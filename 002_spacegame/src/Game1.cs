@@ -218,8 +218,8 @@ namespace spacegame
                 {
                     reader =
                         new System.Xml.Serialization.XmlSerializer(typeof(Settings));
-                    file = new System.IO.StreamReader("Settings.xml");
-                    Global.UserSettings = (Settings)reader.Deserialize(file);
+                    using (file = new System.IO.StreamReader("Settings.xml"))
+                        Global.UserSettings = (Settings)reader.Deserialize(file);
                     file.Close();
                 }
 
@@ -228,8 +228,8 @@ namespace spacegame
                 {
                     reader =
                         new System.Xml.Serialization.XmlSerializer(typeof(List<List<Slot>>));
-                    file = new System.IO.StreamReader("ShipWeapons.xml");
-                    Global.SavedSlots = (List<List<Slot>>)reader.Deserialize(file);
+                    using (file = new System.IO.StreamReader("ShipWeapons.xml"))
+                        Global.SavedSlots = (List<List<Slot>>)reader.Deserialize(file);
                     file.Close();
 
                     // Saved slot lists are matched to ships by index. A file holding more lists
