@@ -1,6 +1,7 @@
 // A stand-in for XNA 4.0 written for this project (not the real framework): the graphics types,
-// drawn with System.Drawing onto bitmaps. Shaders cannot run: a draw made while an Effect is in
-// force draws nothing, as a blank placeholder shader would.
+// drawn with System.Drawing onto bitmaps. Shaders cannot run: a draw made while an Effect given to
+// Begin, or a pass applied in a sorted batch, is in force draws nothing, as a blank placeholder
+// shader would; after a pass applied in an Immediate batch sprites are drawn plainly.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -241,7 +242,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
         /// <summary>
         /// Set by EffectPass.Apply and cleared by SpriteBatch.Begin and End: while set, sprites
-        /// are not drawn.
+        /// of a sorted batch are not drawn.
         /// </summary>
         internal bool ShaderApplied { get; set; }
 
@@ -306,7 +307,8 @@ namespace Microsoft.Xna.Framework.Graphics
     /// <summary>
     /// Draws sprites and text at once, in call order, into the device's current target. Sort
     /// modes, blend states and layer depths are taken and not emulated. While an Effect is in force
-    /// (given to Begin, or a pass applied since Begin) nothing is drawn.
+    /// (given to Begin, or a pass applied since Begin in a sorted batch) nothing is drawn; after a
+    /// pass applied in an Immediate batch sprites are drawn plainly, as with no shader.
     /// </summary>
     public class SpriteBatch
     {
@@ -319,6 +321,7 @@ namespace Microsoft.Xna.Framework.Graphics
         readonly GraphicsDevice device;
         bool begun;
         Effect effect;
+        SpriteSortMode sortMode;
 
         public SpriteBatch(GraphicsDevice graphicsDevice)
         {
@@ -348,6 +351,7 @@ namespace Microsoft.Xna.Framework.Graphics
             }
             begun = true;
             this.effect = effect;
+            this.sortMode = sortMode;
             device.ShaderApplied = false;
         }
 
@@ -433,7 +437,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
         bool Blank
         {
-            get { return effect != null || device.ShaderApplied; }
+            get { return effect != null || (device.ShaderApplied && sortMode != SpriteSortMode.Immediate); }
         }
 
         void CheckBegun()
@@ -592,7 +596,8 @@ namespace Microsoft.Xna.Framework.Graphics
 
     /// <summary>
     /// A shader loaded from a .fx file. It cannot run here: its parameters take values and its
-    /// passes can be applied, and neither does anything but keep sprites from being drawn.
+    /// passes can be applied, and neither does anything but keep sprites from being drawn (a pass
+    /// applied in an Immediate batch leaves them drawn plainly).
     /// Parameters and passes are made as they are asked for.
     /// </summary>
     public class Effect
@@ -703,7 +708,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
         /// <summary>
         /// Puts the (blank) shader in force: sprites drawn after this, until the sprite batch's
-        /// next Begin or End, draw nothing.
+        /// next Begin or End, draw nothing in a sorted batch and plainly in an Immediate one.
         /// </summary>
         public void Apply()
         {
