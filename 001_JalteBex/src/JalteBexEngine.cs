@@ -171,6 +171,7 @@ namespace JalteBex
         {
             Stop();
             waveOut.Dispose();
+            if (reader != null) reader.Dispose();
             fft_data = null;
             Samples = null;
         }

@@ -93,20 +93,23 @@ namespace JalteBex
 
         public List<float> AvgFilter(List<float> Data, int Samples)
         {
-            // Works in place, so later windows already see averaged values to their left. The sum
-            // covers 2*Samples+1 entries but is divided by 2*Samples.
+            // Writes in place, but each window averages the values as they came in, over the
+            // entries it holds (fewer at the ends).
+            var source = new List<float>(Data);
             for (int i = -Samples; i < Data.Count + Samples; i++)
             {
                 float sum = 0;
+                int count = 0;
                 for (int j = i - Samples; j <= i + Samples; j++)
                 {
                     if (j >= 0 && j < Data.Count)
                     {
-                        sum += Data[j];
+                        sum += source[j];
+                        count++;
                     }
                 }
                 if (i >= 0 && i < Data.Count)
-                    Data[i] = sum / (Samples*2);
+                    Data[i] = sum / count;
             }
             return Data;
         }

@@ -59,10 +59,10 @@ namespace JalteBex.Tests
             Assert.True(float.IsNaN(creator.SqrtFilter(new List<float> { -1 })[0]));
             Assert.Equal(new List<float> { 8, -1 }, creator.PowFilter(new List<float> { 2, -1 }));
             Assert.Equal(new List<float> { 0, 50, 100 }, creator.ScaleFilter(100, new List<float> { 2, 4, 6 }));
-            // In place, and each window of three is divided by two.
+            // In place, and each window is the mean of the entries it holds.
             var data = new List<float> { 2, 2, 2 };
             Assert.Same(data, creator.AvgFilter(data, 1));
-            Assert.Equal(new List<float> { 2, 3, 2.5f }, data);
+            Assert.Equal(new List<float> { 2, 2, 2 }, data);
         }
     }
 }
