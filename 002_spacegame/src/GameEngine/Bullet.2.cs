@@ -84,8 +84,9 @@ namespace spacegame.GameEngine
                             mindist = dist;
                             closest = enemy;
                         }
-                        GameRotate(Global.getAngle(Position(), closest.Position()), 0.05f);
                     }
+                    if (closest != null)
+                        GameRotate(Global.getAngle(Position(), closest.Position()), 0.05f);
                     // Rockets within 50 units push apart sideways so a salvo spreads out instead
                     // of stacking.
                     foreach (var rocket in Global.engine.Bullets.OfType<RocketBullet>())

@@ -50,11 +50,11 @@ namespace spacegame.GameEngine
                 {
                     addFwdForce(0, (2 + rnd / 30) * k);
                 }
-                // The list includes this enemy itself at distance 0, so the check always matches
-                // at the latest on self. The break stops after the first match.
+                // The list includes this enemy itself, which is skipped. The break stops after
+                // the first match.
                 foreach (Enemy e in Global.engine.Enemies)
                 {
-                    if (Math.Abs(Global.GetDistance(pos, e.Position())) < 70)
+                    if (e != this && Math.Abs(Global.GetDistance(pos, e.Position())) < 70)
                     {
                         addFwdForce(0, (5 + rnd / 30) * e.k * (-1));
                         rnd += e.k;

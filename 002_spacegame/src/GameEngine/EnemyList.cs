@@ -540,9 +540,9 @@ namespace spacegame.GameEngine
         }
         public override void Kill()
         {
-            Global.engine.AchievemntInfo_WormKills++;
             if (canDropNuke)
             {
+                Global.engine.AchievemntInfo_WormKills++;
                 Global.engine.AddChildEnemies.Add(new Enemy_nuke(game, Position()));
                 canDropNuke = false;
             }

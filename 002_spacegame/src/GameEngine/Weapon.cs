@@ -31,8 +31,8 @@ namespace spacegame.GameEngine
         public bool Remove = false;
         public Vector2 GetPosition()
         {
-            var cos = (float)Math.Cos(pos_rot + engine.s_player.Rotation());
-            var sin = (float)Math.Sin(pos_rot + engine.s_player.Rotation());
+            var cos = (float)Math.Cos(pos_rot + sprite.Rotation());
+            var sin = (float)Math.Sin(pos_rot + sprite.Rotation());
             return sprite.Position() + new Vector2(cos, sin) * pos_pos;
         }
 

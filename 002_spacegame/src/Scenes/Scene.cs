@@ -24,16 +24,18 @@ namespace spacegame.Scenes
             Unlocks.Clear();
             if (System.IO.File.Exists("data.xml"))
             {
-                System.IO.Stream stream = System.IO.File.Open("data.xml", System.IO.FileMode.Open);
-                System.Xml.Serialization.XmlSerializer xmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof(XMLSerializableDictionary.SerializableDictionary<string,Unlock>));
-                System.Xml.XmlTextReader xmlReader = new System.Xml.XmlTextReader(stream);
-                // With no resolver, the serializer fetches no external DTDs or entities named in
-                // data.xml.
-                xmlReader.XmlResolver = null;
-                object newQ = xmlSerializer.Deserialize(xmlReader);
-                stream.Close();
-                stream.Dispose();
-                Unlocks = (XMLSerializableDictionary.SerializableDictionary<string, Unlock>)newQ;
+                using (System.IO.Stream stream = System.IO.File.Open("data.xml", System.IO.FileMode.Open))
+                {
+                    System.Xml.Serialization.XmlSerializer xmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof(XMLSerializableDictionary.SerializableDictionary<string,Unlock>));
+                    System.Xml.XmlTextReader xmlReader = new System.Xml.XmlTextReader(stream);
+                    // With no resolver, the serializer fetches no external DTDs or entities named in
+                    // data.xml.
+                    xmlReader.XmlResolver = null;
+                    object newQ = xmlSerializer.Deserialize(xmlReader);
+                    stream.Close();
+                    stream.Dispose();
+                    Unlocks = (XMLSerializableDictionary.SerializableDictionary<string, Unlock>)newQ;
+                }
             }
             else
             {

@@ -244,8 +244,8 @@ namespace spacegame.Scenes
             spriteBatch.Draw(Global.i_done, Vector2.Zero + new Vector2(mainmenu.x_off,mainmenu.y_off), Color.White);
 
 
-            // Shown as score + 1 so the -1 end state displays 0.
-            spriteBatch.DrawString(Global.i_font24, (score + 1).ToString(), new Vector2(850 - Global.i_font24.MeasureString((score + 1).ToString()).X, 168) + new Vector2(mainmenu.x_off, mainmenu.y_off), Color.White);
+            // The -1 end state displays 0.
+            spriteBatch.DrawString(Global.i_font24, Math.Max(score, 0).ToString(), new Vector2(850 - Global.i_font24.MeasureString(Math.Max(score, 0).ToString()).X, 168) + new Vector2(mainmenu.x_off, mainmenu.y_off), Color.White);
 
 
             spriteBatch.DrawString(Global.i_font24, (total_score).ToString(), new Vector2(850 - Global.i_font24.MeasureString((total_score).ToString()).X, 255) + new Vector2(mainmenu.x_off, mainmenu.y_off), Color.White);
@@ -254,7 +254,7 @@ namespace spacegame.Scenes
             // size down to 1.
             if (tick < 30)
             {
-                float q = (float)Math.Pow(tick, 3) / 100f;
+                float q = (float)Math.Pow(tick, 3) / 90000f;
                 spriteBatch.Draw(mark, new Vector2(105, 160) + new Vector2(mainmenu.x_off, mainmenu.y_off),null, Color.White, 0f, new Vector2(100, 100),1f + 1f*q, SpriteEffects.None,0);
 
 

@@ -53,8 +53,9 @@ namespace spacegame.Scenes {
                         LevelCreator.SerialPrepare(file_name);
                         pb2.Maximum = (int)LevelCreator.Engine.Length();
                         // Number of reads done per update in step 2. Example: a length of
-                        // 40,960,000 gives 40,960,000 / 100 / 4096 = 100 reads.
-                        p = ((int)LevelCreator.Engine.Length() / 100) / 4096;
+                        // 40,960,000 gives 40,960,000 / 100 / 4096 = 100 reads. A short file
+                        // still gets one read.
+                        p = Math.Max(1, ((int)LevelCreator.Engine.Length() / 100) / 4096);
                         pb.Value++;
                         break;
                     case 2:

@@ -264,9 +264,8 @@ namespace spacegame.View
             {
                 ParticleEmitter em = engine.emList[x];
                 Vector4 current = em.color;
-                // comparison starts at Vector4.Zero, so an emitter whose colour is exactly zero
-                // never opens a batch when it comes first; drawing it with no open batch throws.
-                if (comparison != current)
+                // The first emitter always opens a batch, whatever its colour.
+                if (!begun || comparison != current)
                 {
                     if (begun)
                     {
