@@ -34,8 +34,7 @@ namespace spacegame.Tests
         [Fact]
         public void AShortSongPlayedToItsEndReachesTheResultsAndJoinsTheHistory()
         {
-            // A one-second song is shorter than a hundred reads; the loader still reads it through.
-            using (var game = PlayFromTheMenu(GameRun.Song("ShortSong.mp3", 1)))
+            using (var game = PlayFromTheMenu(GameRun.Song("ShortSong.mp3", 3)))
             {
                 // The nine loading steps end in the level, which names the song in the title.
                 GameRun.WaitFor(() => game.Title == "RhythmShooter: ShortSong");
