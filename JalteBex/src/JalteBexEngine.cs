@@ -181,7 +181,7 @@ namespace JalteBex
             var F = new float[fftResolution];
 
             // Progress is playback position as a percentage of the byte length, from 0 to 100.
-            var progress = 100 * ((float)Position() / (float)total);
+            var progress = 100 * ((float)Position() / total);
             if (progress < 100)
             {
                 // Scales progress to a chunk index, e.g. 200 chunks at 50 percent gives index 100.
@@ -197,7 +197,7 @@ namespace JalteBex
         {
             var data = new float[count];
 
-            var progress = 100 * ((float)Position() / (float)total);
+            var progress = 100 * ((float)Position() / total);
 
             if (progress < 100)
             {

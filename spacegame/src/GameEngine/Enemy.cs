@@ -104,9 +104,9 @@ namespace spacegame.GameEngine
             Global.engine.AchievemntInfo_TotalKills++;
             // Maps X to a stereo pan: 0 gives -1, the centre gives 0, and HRES gives +1, clamped
             // for positions off screen.
-            float panN = (float)MathHelper.Clamp((pos.X / Global.HRES - .5F) * 2, -1, 1);
+            float panN = MathHelper.Clamp((pos.X / Global.HRES - .5F) * 2, -1, 1);
             // Volume rises with camera_speed, for example 0.1 + 40/400 = 0.2.
-            Global.sfx_explosion.Play(.1f+ (float)Global.engine.camera_speed/400, 0, panN);
+            Global.sfx_explosion.Play(.1f+ Global.engine.camera_speed/400, 0, panN);
             if (Global.UserSettings.USE_PARTICLES)
             {
                 Global.engine.emList.Add(new ParticleEmitter(Position(),

@@ -25,9 +25,9 @@ namespace spacegame.GameEngine {
             // The shot sound plays once, on the first Update rather than at creation. Pan follows
             // X: left edge -1, centre 0, right edge +1. X at 0.75 of HRES gives 0.5.
             if (sound) {
-                float sd = (float)MathHelper.Clamp((pos.X / Global.HRES - 0.5f) * 2, -1.0f, 1.0f);
+                float pan = MathHelper.Clamp((pos.X / Global.HRES - 0.5f) * 2, -1.0f, 1.0f);
                 // Volume grows with camera speed. A camera_speed of 100 gives 0.3 + 0.25 = 0.55.
-                Global.sfx_shot.Play(0.3f + (float)Global.engine.camera_speed / 400, 0, sd);
+                Global.sfx_shot.Play(0.3f + Global.engine.camera_speed / 400, 0, pan);
                 sound = false;
             }
             //Удаляет пулю при выходе за границы нафиг

@@ -31,7 +31,7 @@ namespace spacegame.GameEngine
         {
             // Speed cap follows camera_speed. For example, a camera_speed of 50 gives 100 +
             // 300×0.5/5 = 130.
-            max_speed = 100 + 300 * ((float)Global.engine.camera_speed / 100) / 5;
+            max_speed = 100 + 300 * (Global.engine.camera_speed / 100) / 5;
             // The script runs before base.Update, so it can switch the Enemy steering off for this
             // frame.
             if (ai.isWorking)
@@ -59,7 +59,7 @@ namespace spacegame.GameEngine
         }
         public override void Update(GameTime gameTime)
         {
-            max_speed = 100 + 300 * ((float)Global.engine.camera_speed / 100) / 5;
+            max_speed = 100 + 300 * (Global.engine.camera_speed / 100) / 5;
             if (ai.isWorking)
                 ai.update();
             else
@@ -92,7 +92,7 @@ namespace spacegame.GameEngine
         {
             // Бьющий
             Global.engine.s_player.Weapons.Add(
-                new PlayerWeaponExplode(game,(Sprite)this,Global.engine)
+                new PlayerWeaponExplode(game, this, Global.engine)
                 );
             base.Kill();
         }
@@ -187,7 +187,7 @@ namespace spacegame.GameEngine
         }
         public override void Update(GameTime gameTime)
         {
-            max_speed = 100 + 300 * ((float)Global.engine.camera_speed / 100) / 5;
+            max_speed = 100 + 300 * (Global.engine.camera_speed / 100) / 5;
             GameRotate(Global.getAngle(Position(), Global.engine.s_player.Position()), 0.3f);
 
             // Same ram damage as InterDmg, done here without setting IntersectDamage.
@@ -221,7 +221,7 @@ namespace spacegame.GameEngine
         }
         public override void Update(GameTime gameTime)
         {
-            max_speed = 100 + 300 * ((float)Global.engine.camera_speed / 100) / 5;
+            max_speed = 100 + 300 * (Global.engine.camera_speed / 100) / 5;
             GameRotate(Global.getAngle(Position(), Global.engine.s_player.Position()), 0.3f);
 
             Enemy e = this;
@@ -256,7 +256,7 @@ namespace spacegame.GameEngine
         public override void Update(GameTime gameTime)
         {
             // For example, a camera_speed of 100 gives 100 + 400×0.5 = 300.
-            max_speed = 100 + 400 * ((float)Global.engine.camera_speed / 200);
+            max_speed = 100 + 400 * (Global.engine.camera_speed / 200);
             GameRotate((0.1F + Global.getAngle(Position(), Global.engine.s_player.Position())), 0.05f);
             base.Update(gameTime);
         }
@@ -276,7 +276,7 @@ namespace spacegame.GameEngine
         public override void Update(GameTime gameTime)
         {
             // For example, a camera_speed of 100 gives 0.6×(100 + 100) = 120.
-            max_speed = .6f* (100 + 200 * ((float)Global.engine.camera_speed / 200));
+            max_speed = .6f* (100 + 200 * (Global.engine.camera_speed / 200));
             GameRotate((0.1F + Global.getAngle(Position(), Global.engine.s_player.Position())), 0.05f);
             base.Update(gameTime);
         }
@@ -534,7 +534,7 @@ namespace spacegame.GameEngine
         bool canDropNuke = true;
         public override void Update(GameTime gameTime)
         {
-            max_speed = 100 + 400 * ((float)Global.engine.camera_speed / 200);
+            max_speed = 100 + 400 * (Global.engine.camera_speed / 200);
             GameRotate((0.1F + Global.getAngle(Position(), Global.engine.s_player.Position())), 0.03f);
             base.Update(gameTime);
         }

@@ -310,9 +310,8 @@ namespace spacegame.GameEngine
                     {
                         foreach (var enemy in Enemies)
                         {
-                            var _e = enemy;
-                            _e.HP = -1;
-                            _e.Kill();
+                            enemy.HP = -1;
+                            enemy.Kill();
                         }
                         Global.engine.s_player.Weapons.Add(new PlayerWeaponExplode(game, Global.engine.s_player, Global.engine));
                     }
@@ -347,9 +346,8 @@ namespace spacegame.GameEngine
                 var enemiesToRemove = new List<Enemy>();
 
                 var enemyBulletsToRemove = new List<EnemyBullet>();
-                foreach (var enemy_bullet in EnemyBullets)
+                foreach (var bullet in EnemyBullets)
                 {
-                    var bullet = enemy_bullet;
                     if (bullet.Bounds().Intersects(s_player.Bounds()))
                     {
                         bullet.Hit(1);
@@ -365,13 +363,10 @@ namespace spacegame.GameEngine
                     Enemies.Add(enemy);
                 }
                 AddChildEnemies.Clear();
-                foreach (var bull in Bullets)
+                foreach (var bullet in Bullets)
                 {
-                    var bullet = bull;
-
-                    foreach (var en in Enemies)
+                    foreach (var enemy in Enemies)
                     {
-                        Enemy enemy = en;
                         // Enemies are updated inside the per-bullet loop; upTick makes sure each
                         // enemy updates only once per frame however many bullets there are.
                         if (enemy.upTick != Tick)
@@ -422,9 +417,8 @@ namespace spacegame.GameEngine
                 // updated here instead.
                 if (Bullets.Count == 0)
                 {
-                    foreach (var en in Enemies)
+                    foreach (var enemy in Enemies)
                     {
-                        var enemy = en;
                         enemy.Update(gameTime);
 
                         enemy.upTick = Tick;
@@ -486,7 +480,7 @@ namespace spacegame.GameEngine
         {
             // Maps playback fraction onto the data list; e.g. 30 s into a 120 s song with 400
             // entries reads index 100. At the very end ind equals Count, hence the bounds check.
-            var ind = (int)(((float)(song_pos) / (float)(song_dur)) * LevelCreatorData.Count);
+            var ind = (int)((float)song_pos / song_dur * LevelCreatorData.Count);
 
             if (LevelCreatorData.Count > ind)
                 song_speed = LevelCreatorData[ind];

@@ -50,7 +50,7 @@ namespace spacegame.GameEngine {
             Fwd();
             // Size shrinks linearly with remaining life. Life 20 at size 4 gives size 2 after 10
             // updates. A particle created with life 0 gets NaN, since 0/0 in float is NaN.
-            size = initSize * ((float)life / (float)initLife);
+            size = initSize * ((float)life / initLife);
 
         }
 

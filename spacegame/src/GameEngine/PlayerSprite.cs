@@ -13,7 +13,7 @@ namespace spacegame.GameEngine {
         //Часто встречаемый кусок кода: получение текущего комбо (хз зачем)
         public int clamped_combo { get {
             // Combo clamped to 0..200.
-            return (int)MathHelper.Clamp((float)Combo, 0.0f, 200.0f);
+            return (int)MathHelper.Clamp(Combo, 0.0f, 200.0f);
         } }
 
         //Комбо для проигрыша мелодии

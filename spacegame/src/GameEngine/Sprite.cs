@@ -237,9 +237,8 @@ namespace spacegame.GameEngine
             this.rotation = 0;
             this.scale = 1;
 
-            // Integer division happens before the cast, so odd sizes round down. A width of 33
-            // gives an origin X of 16.
-            origin = new Vector2((float)(width / 2), (float)(height / 2));
+            // Integer division, so odd sizes round down. A width of 33 gives an origin X of 16.
+            origin = new Vector2(width / 2, height / 2);
 
             force = Vector2.Zero;
             hitTimer = 0;

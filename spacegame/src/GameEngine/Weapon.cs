@@ -46,9 +46,6 @@ namespace spacegame.GameEngine
             this.sprite = sprite;
             this.engine = engine;
             Autofire = Auto;
-            // Speed is not a constructor parameter, so this assigns the field to itself;
-            // subclasses set Speed after base construction.
-            this.Speed = Speed;
             this.Freq = Freq;
             bullet_power = Bullet_power;
             bullet_hp = bullet_HP;
@@ -132,7 +129,7 @@ namespace spacegame.GameEngine
                 for (var i = ang; i < 628; i += ang)
                 {
                     ang = Global.rnd.Next(10, 40);
-                    fireRot = (float)i / (float)100;
+                    fireRot = i / 100f;
                     var simplebullet = new SimpleBullet(game, GetPosition(), bullet_sprite, Speed, bullet_power, bullet_hp);
 
                     simplebullet.SetRotation(fireRot);                    

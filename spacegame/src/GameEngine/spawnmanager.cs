@@ -37,11 +37,11 @@ namespace spacegame.GameEngine
 
         public void Update()
         {
-            float chance = (float)MathHelper.Clamp(eng.song_speed, 0, 200);                 // ограниченная скорость песни
+            float chance = MathHelper.Clamp(eng.song_speed, 0, 200);                 // ограниченная скорость песни
             // Truncated average of the clamped song speed and the camera speed, scaled so that 200
             // maps to 5. Speed 120 with camera 100 gives 110 / 200 × 5 = 2.75, so phase 2. Camera
             // speed is not clamped, and a phase outside 0–5 matches no case.
-            int phsh = (int)(((((float)(chance + eng.camera_speed)) / 2.0f) / 200.0f) * 5); // Фаза (0-5) по скорости песни и камеры
+            int phsh = (int)((chance + eng.camera_speed) / 2.0f / 200.0f * 5); // Фаза (0-5) по скорости песни и камеры
 
             // Only the count of high is checked. mid and lowmid also need three entries, and low
             // needs four.

@@ -31,10 +31,9 @@ namespace spacegame.Scenes
                     // With no resolver, the serializer fetches no external DTDs or entities named in
                     // data.xml.
                     xmlReader.XmlResolver = null;
-                    object newQ = xmlSerializer.Deserialize(xmlReader);
+                    Unlocks = (XMLSerializableDictionary.SerializableDictionary<string, Unlock>)xmlSerializer.Deserialize(xmlReader);
                     stream.Close();
                     stream.Dispose();
-                    Unlocks = (XMLSerializableDictionary.SerializableDictionary<string, Unlock>)newQ;
                 }
             }
             else

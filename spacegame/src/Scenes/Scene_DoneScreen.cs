@@ -25,7 +25,7 @@ namespace spacegame.Scenes
 
         private bool off = false;
 
-        spacegame.GameEngine.Play_Info pi = new GameEngine.Play_Info();
+        Play_Info pi = new Play_Info();
         
 
         private AchievementQueue Queue = new AchievementQueue();
@@ -107,29 +107,24 @@ namespace spacegame.Scenes
             UnlockManager.Save();
 
             // The count-up spreads the score over about 180 frames, e.g. 900 gives steps of 5.
-            score_adder = (int)Math.Ceiling(score/(float)(180));
+            score_adder = (int)Math.Ceiling(score / 180f);
      
             comp = new List<GameComponent>();
 
-            GameComponent gc;
-
             // Components are copied into a list first, because removing from game.Components while
             // enumerating it would throw.
-            foreach (var a in game.Components)
+            foreach (GameComponent gc in game.Components)
             {
-                gc = (GameComponent)a;
                 if (gc != this) comp.Add(gc);
             }
 
-            foreach (var a in comp)
+            foreach (var gc in comp)
             {
-                gc = (GameComponent)a;
                 game.Components.Remove(gc);
             }
 
-            foreach (var a in comp)
+            foreach (var gc in comp)
             {
-                gc = (GameComponent)a;
                 gc.Dispose();
             }
  
@@ -141,16 +136,13 @@ namespace spacegame.Scenes
 
             Elements.Add(mainmenu);
 
-            int ii;
+            // Grade 1..10 from the hp fraction, e.g. 0.75 gives 8. Any damage at all caps it at
+            // 9, so only full hp gets SS.
+            int grade = (int)Math.Ceiling(hp / maxhp * 10);
 
-             // Grade 1..10 from the hp fraction, e.g. 0.75 gives 8. Any damage at all caps it at
-             // 9, so only full hp gets SS.
-             ii = (int)Math.Ceiling(hp / maxhp * (10));
-            
+            if (grade == 10 && maxhp != hp) grade = 9;
 
-             if (ii == 10 && maxhp != hp) ii = 9;
-
-            switch (ii)
+            switch (grade)
             {
                 case 10:
                     mark = Global.i_ss;
@@ -171,11 +163,11 @@ namespace spacegame.Scenes
 
             // The combo factor is truncated, so it is 1 below 1000 combo and 2 at 1000 to 1999. A
             // grade of 0 yields a score of 0, which the menu shows as Failed.
-            score = score * ii * (int)(1 + maxcombo/1000f);
+            score = score * grade * (int)(1 + maxcombo/1000f);
 
 
             pi.Score = score.ToString();
-            pi.Mark = ii;
+            pi.Mark = grade;
            
             pi.Ship = Global.CurrentShip;
             pi.Diff = Global.UserSettings.DIFFICULTY.ToString();
@@ -189,7 +181,7 @@ namespace spacegame.Scenes
 
             // The shown total starts at the old player score. The new score is added to the saved
             // total at once, while the display counts up toward it.
-            total_score = (int)Global.UserSettings.PLAYER_SCORE;
+            total_score = Global.UserSettings.PLAYER_SCORE;
 
             Global.UserSettings.PLAYER_SCORE += score;
         }
@@ -248,7 +240,7 @@ namespace spacegame.Scenes
             spriteBatch.DrawString(Global.i_font24, Math.Max(score, 0).ToString(), new Vector2(850 - Global.i_font24.MeasureString(Math.Max(score, 0).ToString()).X, 168) + new Vector2(mainmenu.x_off, mainmenu.y_off), Color.White);
 
 
-            spriteBatch.DrawString(Global.i_font24, (total_score).ToString(), new Vector2(850 - Global.i_font24.MeasureString((total_score).ToString()).X, 255) + new Vector2(mainmenu.x_off, mainmenu.y_off), Color.White);
+            spriteBatch.DrawString(Global.i_font24, total_score.ToString(), new Vector2(850 - Global.i_font24.MeasureString(total_score.ToString()).X, 255) + new Vector2(mainmenu.x_off, mainmenu.y_off), Color.White);
 
             // The grade badge appears when tick drops below 30 and shrinks from about 1.27 times
             // size down to 1.

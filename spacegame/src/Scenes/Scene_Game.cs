@@ -23,7 +23,7 @@ namespace spacegame.Scenes
             {
 
                 cam = new Camera(game, eng);
-                spacegame.GameEngine.EffectManager efm = new EffectManager(game);
+                EffectManager efm = new EffectManager(game);
 
                 Global.effectman = efm;
 
@@ -34,11 +34,11 @@ namespace spacegame.Scenes
                 game.Components.Insert(0, cam);
                 game.Components.Add(efm);
 
-                spacegame.GameEngine.Controller a = new Controller(game, eng);
-                eng.controller = a;
+                Controller controller = new Controller(game, eng);
+                eng.controller = controller;
 
 
-                game.Components.Add(a);
+                game.Components.Add(controller);
             }
 
         }

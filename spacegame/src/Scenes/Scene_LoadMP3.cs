@@ -98,9 +98,9 @@ namespace spacegame.Scenes {
                             if (dir == 1 && LevelCreatorSmoothData[a] < LevelCreatorSmoothData[a - 1] || dir == -1 && LevelCreatorSmoothData[a] > LevelCreatorSmoothData[a - 1]) {
                                 Global.MusicP.Add(new MusInfo() {
                                     start = start,
-                                    end = (a-1),
+                                    end = a - 1,
                                     dir = dir,
-                                    dur = (((float)a) - ((float)start)) / (float)LevelCreatorSmoothData.Count,
+                                    dur = (float)(a - start) / LevelCreatorSmoothData.Count,
                                     attack = LevelCreatorSmoothData[a] - lastVal,
                                     angle = (float)Math.Atan2(Math.Abs(LevelCreatorSmoothData[a] - lastVal), Math.Abs(a - start))
                                 });

@@ -93,7 +93,7 @@ namespace spacegame.Scenes
             foreach (var a in Global.UserSettings.PlayInfo)
             {
                 // Grade D is the default for any Mark outside the range 6..10.
-                q = q = Global.i_d;
+                q = Global.i_d;
                 switch (a.Mark)
                 {
                     case 10:

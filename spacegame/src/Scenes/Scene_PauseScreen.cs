@@ -19,20 +19,15 @@ namespace spacegame.Scenes
         {
             comp = new List<GameComponent>();
 
-            GameComponent gc;
-          
-
-            foreach (var a in game.Components)
+            foreach (GameComponent gc in game.Components)
             {
-                gc = (GameComponent)a;
                 // The snapshot list is needed because removing from Components while enumerating
                 // it would throw.
                 if (gc != this) comp.Add(gc);
             }
             
-            foreach(var a in comp)
+            foreach (var gc in comp)
             {
-                gc = (GameComponent)a;
                 game.Components.Remove(gc);
             }
 
@@ -77,9 +72,8 @@ namespace spacegame.Scenes
         public override void ChangeScreen()
         {
            
-                foreach (var a in comp)
+                foreach (var gc in comp)
                 {
-                    GameComponent gc = (GameComponent)a;
                     game.Components.Add(gc);
                     gc.Initialize();
                 }

@@ -95,13 +95,12 @@ namespace spacegame.Scenes
             dd.Add(2, "1280x800 16:10");
             dd.Add(4, "1366x768 16:9");
 
-            // RESOLUTION is cast to int so that it matches the boxed int keys of the dictionary.
-            ll = new _List(new Vector2(380, 130), dd, (int)Global.UserSettings.RESOLUTION);
+            ll = new _List(new Vector2(380, 130), dd, Global.UserSettings.RESOLUTION);
             // Applied at once, with no confirm step.
             ll.Change +=
                 (o, e) => {
                     Global.UserSettings.RESOLUTION = (int)((_List)o).curKey;
-                    ((Game1)game).setResolution((int)Global.UserSettings.RESOLUTION);
+                    ((Game1)game).setResolution(Global.UserSettings.RESOLUTION);
                 };
         
             Elements.Add(ll);

@@ -20,7 +20,7 @@ namespace spacegame.Scenes {
             if (Value > Maximum) Value = Maximum;
             Rectangle b = bounds;
             // Fill width is proportional to Value. Example: 3 of 9 on a 1000 px bar gives 333 px.
-            b.Width = (int)(((float)Value / (float)Maximum) * (float)bounds.Width);
+            b.Width = (int)((float)Value / Maximum * bounds.Width);
             spriteBatch.Draw(Global.s_dot, b, Color.SeaGreen);
             base.Draw(spriteBatch);
         }

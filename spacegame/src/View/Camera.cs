@@ -211,15 +211,15 @@ namespace spacegame.View
             if (bg_m < 1) bg_m = 1;
 
             spriteBatch.Draw(bg, parallax +
-                new Vector2(Global.HRES / 2, Global.VRES / 2) + bg2_off, null, (Color)overlay, (float)-bg_r, 
+                new Vector2(Global.HRES / 2, Global.VRES / 2) + bg2_off, null, overlay, -bg_r, 
                 new Vector2(bg.Width / 2, bg.Height / 2), 2f*bg_m, SpriteEffects.FlipHorizontally, 1);    
             
-            spriteBatch.Draw(bg, parallax + new Vector2(Global.HRES / 2, Global.VRES / 2) + bg2_off, null, new Color(0, 0, 0, 100), (float)-bg_r, new Vector2(bg.Width / 2, bg.Height / 2), 2f * bg_m, SpriteEffects.None, 0);
+            spriteBatch.Draw(bg, parallax + new Vector2(Global.HRES / 2, Global.VRES / 2) + bg2_off, null, new Color(0, 0, 0, 100), -bg_r, new Vector2(bg.Width / 2, bg.Height / 2), 2f * bg_m, SpriteEffects.None, 0);
 
             // Maps song position to an index into the smoothed level data. The +1 keeps the
             // divisor non-zero when song_dur is 0. Example: song_pos 30, song_dur 59, Count 120
             // gives 30/60*120 = 60.
-            int idx = (int)((((float)engine.song_pos) / (float)(engine.song_dur+1)) * (engine.LevelCreatorSmoothData).Count);
+            int idx = (int)((float)engine.song_pos / (engine.song_dur + 1) * engine.LevelCreatorSmoothData.Count);
 
                 // idx can reach Count when song_pos exceeds song_dur, so the bound check keeps
                 // cur_speed at its last value instead of indexing past the end.
@@ -325,9 +325,8 @@ namespace spacegame.View
             
             // Player bullets are drawn in two batches: an alpha-blended enlarged glow, then an
             // additive core with a light blue tint.
-            foreach(Sprite s2 in engine.Bullets)
+            foreach (Sprite s in engine.Bullets)
             {
-                Sprite s = (Sprite)s2;
                 fx_bullet.CurrentTechnique.Passes[0].Apply();
                 spriteBatch.Draw(s.GetTexture(), new Rectangle((int)s.Position().X, (int)s.Position().Y,
                         (int)(20*scale) + (int)(s.GetTexture().Width * s.Scale()),
@@ -336,9 +335,8 @@ namespace spacegame.View
             
             spriteBatch.End();
             spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Additive);
-            foreach (Sprite s2 in engine.Bullets)
+            foreach (Sprite s in engine.Bullets)
             {
-                Sprite s = (Sprite)s2;
                 fx_bullet.CurrentTechnique.Passes[1].Apply();
                 spriteBatch.Draw(s.GetTexture(), s.Position(), null, new Color(0.9f,0.9f,1.0f), s.Rotation(), s.Origin(), s.Scale(), SpriteEffects.None, 1);
             }
@@ -397,15 +395,15 @@ namespace spacegame.View
                 if(engine.Tick>0) b = (float)Math.Pow(b, 2);
 
 
-                spriteBatch.DrawString(Global.i_font24, engine.song_title, new Vector2((Global.HRES - size.X) / 2 - ((float)Math.Pow((float)(b / 80.0f), 4)), 141), Color.DarkBlue);
-                spriteBatch.DrawString(Global.i_font24, engine.song_title, new Vector2((Global.HRES - size.X) / 2 + ((float)Math.Pow((float)(b / 80.0f), 4)), 120), Color.White);
+                spriteBatch.DrawString(Global.i_font24, engine.song_title, new Vector2((Global.HRES - size.X) / 2 - ((float)Math.Pow(b / 80.0f, 4)), 141), Color.DarkBlue);
+                spriteBatch.DrawString(Global.i_font24, engine.song_title, new Vector2((Global.HRES - size.X) / 2 + ((float)Math.Pow(b / 80.0f, 4)), 120), Color.White);
             }
 
             float song_progress = 1;
 
             if (engine.song_dur > 0)
             {
-                song_progress = (float)engine.song_pos / (float)engine.song_dur;
+                song_progress = (float)engine.song_pos / engine.song_dur;
             }
 
             float low = 1;
@@ -490,7 +488,7 @@ namespace spacegame.View
             int bc = engine.s_player.Weapons.OfType<PlayerWeaponBomb>().Count();
             for (int x = 0; x < bc; x++)
             {
-                spriteBatch.Draw(Global.s_nucbw, screen_shake + new Vector2((float)(Global.HRES - 50 - 40 - (50 * x)), (float)(Global.VRES - 58)), Color.White);
+                spriteBatch.Draw(Global.s_nucbw, screen_shake + new Vector2(Global.HRES - 50 - 40 - (50 * x), Global.VRES - 58), Color.White);
             }
 
             DrawLine(spriteBatch, Global.s_dot, 3, Color.Gray, screen_shake + new Vector2(50, Global.VRES - 28), screen_shake + new Vector2(Global.HRES - 50, Global.VRES - 28));
