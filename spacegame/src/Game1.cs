@@ -50,10 +50,10 @@ namespace spacegame
         {
             // Only sampler slot 0 is set, so other texture slots keep the device default
             // filtering.
-            SamplerState testSampler = new SamplerState();
-            testSampler.Filter = TextureFilter.Anisotropic;
-            testSampler.MaxAnisotropy = 4;
-            GraphicsDevice.SamplerStates[0] = testSampler;
+            SamplerState sampler = new SamplerState();
+            sampler.Filter = TextureFilter.Anisotropic;
+            sampler.MaxAnisotropy = 4;
+            GraphicsDevice.SamplerStates[0] = sampler;
             base.Initialize();
         }
         /// <summary>

@@ -245,10 +245,10 @@ namespace spacegame.GameEngine
         bool switch_side = false;
         int side = 1;        
         public PlayerWeaponMissile(Game game, Sprite sprite, Engine engine, float pos_rotation, float pos_pos,
-                                        bool Auto, float Freq, float Bullet_power, int bullet_HP, int init_size = 1, bool switch_side = true)
+                                        bool Auto, float Freq, float Bullet_power, int bullet_HP, int init_side = 1, bool switch_side = true)
             : base(game, sprite, engine, Global.s_long_bullet, pos_rotation, pos_pos, Auto, Freq, Bullet_power, bullet_HP, 0)
         {            
-            side = init_size;
+            side = init_side;
             this.switch_side = switch_side;
         }
         public override void Shot()
@@ -321,10 +321,10 @@ namespace spacegame.GameEngine
         bool switch_side = false;
         int side = 1;
         public En_Missile(Game game, Sprite sprite, Engine engine, float pos_rotation, float pos_pos,
-                                        bool Auto, float Freq, int Bullet_power, int bullet_HP, int init_size = 1, bool switch_side = true)
+                                        bool Auto, float Freq, int Bullet_power, int bullet_HP, int init_side = 1, bool switch_side = true)
             : base(game, sprite, engine, Global.s_long_bullet, pos_rotation, pos_pos, Auto, Freq, Bullet_power, bullet_HP)
         {
-            side = init_size;
+            side = init_side;
             this.switch_side = switch_side;
         }
         public override void Shot()

@@ -41,7 +41,7 @@ namespace spacegame.GameEngine
             // Truncated average of the clamped song speed and the camera speed, scaled so that 200
             // maps to 5. Speed 120 with camera 100 gives 110 / 200 × 5 = 2.75, so phase 2. Camera
             // speed is not clamped, and a phase outside 0–5 matches no case.
-            int phsh = (int)((chance + eng.camera_speed) / 2.0f / 200.0f * 5); // Фаза (0-5) по скорости песни и камеры
+            int phase = (int)((chance + eng.camera_speed) / 2.0f / 200.0f * 5); // Фаза (0-5) по скорости песни и камеры
 
             // Only the count of high is checked. mid and lowmid also need three entries, and low
             // needs four.
@@ -88,9 +88,9 @@ namespace spacegame.GameEngine
             {
                 if (spwn_list[i].doneTick >= 20 * i && spwn_list[i].isDone)   // если волна закончилась и пришло ее смещенное время
                 {
-                    System.Diagnostics.Debug.WriteLine("SP: " + chance +  "  ::  PH: " + phsh);
-                    if (Global.UserSettings.DIFFICULTY == 1 && phsh > 3) phsh = 3;  // на первой сложности фаза не выше 3
-                    switch (phsh)                                                   //спавнер в зависимости от фазы (0-5)
+                    System.Diagnostics.Debug.WriteLine("SP: " + chance +  "  ::  PH: " + phase);
+                    if (Global.UserSettings.DIFFICULTY == 1 && phase > 3) phase = 3;  // на первой сложности фаза не выше 3
+                    switch (phase)                                                   //спавнер в зависимости от фазы (0-5)
                     {
                         // When x is 20 or less, the slot keeps its finished spawner, stays
                         // eligible, and is re-rolled next frame.
@@ -145,7 +145,7 @@ namespace spacegame.GameEngine
                             break;
                     }
                     //Bit
-                    float[] reps = eng.Audio.getFFT();
+                    float[] spectrum = eng.Audio.getFFT();
                     float freq = 0f;
 
                     // Weighted sum of the first 127 bins, so getFFT must return at least that
@@ -153,7 +153,7 @@ namespace spacegame.GameEngine
                     // 126.
                     for (int k = 0; k < 127; k++)
                     {
-                        freq += (reps[k] * (float)Math.Log10(k + 10));
+                        freq += (spectrum[k] * (float)Math.Log10(k + 10));
                     }
 
                     // An extra spike needs the sum to exceed last_beat × 200 / camera_speed:

@@ -123,10 +123,10 @@ namespace spacegame.Scenes
         }
         public static void Save()
         {
-            System.Xml.Serialization.XmlSerializer x = new System.Xml.Serialization.XmlSerializer(typeof(XMLSerializableDictionary.SerializableDictionary<string, Unlock>));
-            System.IO.TextWriter r2 = new System.IO.StreamWriter("data.xml");
-            x.Serialize(r2, Unlocks);
-            r2.Close();
+            System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(XMLSerializableDictionary.SerializableDictionary<string, Unlock>));
+            System.IO.TextWriter writer = new System.IO.StreamWriter("data.xml");
+            serializer.Serialize(writer, Unlocks);
+            writer.Close();
         }
     }
     public class Unlock
@@ -148,7 +148,7 @@ namespace spacegame.Scenes
         public Rectangle pos=new Rectangle(100,200,400,100);
         public void Offset(int x,int y)
         {
-            foreach (_AchievementProgress a in l)
+            foreach (_AchievementProgress a in bars)
             {
                 a.Offset(x, y);
             }
@@ -161,7 +161,7 @@ namespace spacegame.Scenes
         public void init()
         {
 
-            int pb = 0;
+            int row = 0;
              _AchievementProgress a;
             foreach(KeyValuePair<String, int> kvp in Dict)
             {
@@ -170,15 +170,15 @@ namespace spacegame.Scenes
                     a = new _AchievementProgress(pos, 
                                                     UnlockManager.Unlocks[kvp.Key].Name,
                                                     UnlockManager.Unlocks[kvp.Key].Description);
-                                     a.Offset(0, pb * 100);
+                                     a.Offset(0, row * 100);
                      a.pb.Value = UnlockManager.Unlocks[kvp.Key].CurrentValue;
                      a.pb.Maximum = UnlockManager.Unlocks[kvp.Key].NeedValue;
                      a.Update();
                      a.AddValue(kvp.Value);
                      UnlockManager.Add(kvp.Key, kvp.Value);
                     
-                     l.Add(a);
-                     pb++;
+                     bars.Add(a);
+                     row++;
                     
                 }
                 
@@ -190,12 +190,12 @@ namespace spacegame.Scenes
             // At most three bars are drawn at once, starting from the front of the queue.
             for(int i=0;i<3;i++)
             {
-                if (i >= l.Count) break;
-                l.ElementAt(i).Draw(sb);
+                if (i >= bars.Count) break;
+                bars.ElementAt(i).Draw(sb);
             }
             sb.End();
         }
-        private List<_AchievementProgress> l = new List<_AchievementProgress>();
+        private List<_AchievementProgress> bars = new List<_AchievementProgress>();
         int tick = 0;
         /// <summary>
         /// Timeline per bar: ticks 0 to 29 slide all bars up 3 px per tick (about 90 px), ticks 31
@@ -205,22 +205,22 @@ namespace spacegame.Scenes
         public void Update()
         {
             tick++;
-            if (l.Count>0)
+            if (bars.Count>0)
             {
                 if (tick > 30&&tick<150)
-                    l[0].Update();
+                    bars[0].Update();
                 if (tick < 30)
                 {
-                    foreach (_AchievementProgress a in l)
+                    foreach (_AchievementProgress a in bars)
                     {
                         a.Offset(0, -3);
                     }
                 }
                 if (tick >= 150)
                 {
-                    if (l.Count > 1)
+                    if (bars.Count > 1)
                     {
-                        l.RemoveAt(0);
+                        bars.RemoveAt(0);
                         tick = 0;
                     }
                     

@@ -30,7 +30,7 @@ namespace spacegame.Scenes {
         JalteBexEngine Audio;
         string file_name;
         bool Loaded = false;
-        int p = 0;
+        int readsPerUpdate = 0;
         int tick = 0;
         public Scene_LoadMP3(Microsoft.Xna.Framework.Game game) : base(game) {
             pb = new _ProgressBar(new Rectangle(10, 300, 1000, 20));
@@ -55,11 +55,11 @@ namespace spacegame.Scenes {
                         // Number of reads done per update in step 2. Example: a length of
                         // 40,960,000 gives 40,960,000 / 100 / 4096 = 100 reads. A short file
                         // still gets one read.
-                        p = Math.Max(1, ((int)LevelCreator.Engine.Length() / 100) / 4096);
+                        readsPerUpdate = Math.Max(1, ((int)LevelCreator.Engine.Length() / 100) / 4096);
                         pb.Value++;
                         break;
                     case 2:
-                        for(int a = 0;a<p;a++)
+                        for(int a = 0;a<readsPerUpdate;a++)
                             if (LevelCreator.SerialNext()) {
                                 LevelCreator.SerialFinish(); pb.Value++; break;
                             } else
@@ -130,17 +130,17 @@ namespace spacegame.Scenes {
                 Form f = (Form)Form.FromHandle(game.Window.Handle);
                 
                 if (((Game1)game).isFullScreen()) f.WindowState = FormWindowState.Minimized;
-                OpenFileDialog FileReader = new OpenFileDialog();
-                FileReader.Filter = "Music File|*.mp3;*.wma";
-                FileReader.ShowDialog(f);
+                OpenFileDialog fileDialog = new OpenFileDialog();
+                fileDialog.Filter = "Music File|*.mp3;*.wma";
+                fileDialog.ShowDialog(f);
                 f.WindowState = FormWindowState.Normal;
                 f.TopMost = false;
                 f.Activate();
                 f.Show();
-                file_name = FileReader.FileName;
+                file_name = fileDialog.FileName;
                 // An empty name means the dialog was cancelled. Control returns to the menu and
                 // skips base.Update.
-                if (FileReader.FileName == "") {
+                if (fileDialog.FileName == "") {
                     game.Components.Clear();
                     game.Components.Add(new Scene_Menu(game));
                     return;

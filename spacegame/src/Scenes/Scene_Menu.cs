@@ -64,67 +64,67 @@ namespace spacegame.Scenes
 
             // Keys are difficulty levels stored in DIFFICULTY. Higher levels appear only when
             // unlocked, and 5 is never offered.
-            Dictionary<object, string> dd = new Dictionary<object,string>();
+            Dictionary<object, string> difficulties = new Dictionary<object,string>();
 
-            dd.Add(1, "Easy");
-            dd.Add(2, "Normal");
+            difficulties.Add(1, "Easy");
+            difficulties.Add(2, "Normal");
 
-            if (UnlockManager.isAchieved("HARD")) dd.Add(3, "Hard");
-            if (UnlockManager.isAchieved("LUNATIC")) dd.Add(4, "Lunatic");
-            if (UnlockManager.isAchieved("OMFG")) dd.Add(6, "OMG");
+            if (UnlockManager.isAchieved("HARD")) difficulties.Add(3, "Hard");
+            if (UnlockManager.isAchieved("LUNATIC")) difficulties.Add(4, "Lunatic");
+            if (UnlockManager.isAchieved("OMFG")) difficulties.Add(6, "OMG");
 
             // If the stored DIFFICULTY is not among these keys, the list is handed a value it does
             // not contain.
-            _List ll = new _List(new Vector2(75, 490), dd, Global.UserSettings.DIFFICULTY);
-            ll.setFrame(false);
-            Elements.Add(ll);
+            _List difficultyList = new _List(new Vector2(75, 490), difficulties, Global.UserSettings.DIFFICULTY);
+            difficultyList.setFrame(false);
+            Elements.Add(difficultyList);
 
-            ll.Change += new EventHandler(l_Change);
-
-
+            difficultyList.Change += new EventHandler(difficultyList_Change);
 
 
-            _ViewList vl = new _ViewList(new Rectangle(400, 100, 700, 600));
 
-            vl.Clear();
 
-            Texture2D q;
+            _ViewList history = new _ViewList(new Rectangle(400, 100, 700, 600));
 
-            foreach (var a in Global.UserSettings.PlayInfo)
+            history.Clear();
+
+            Texture2D badge;
+
+            foreach (var play in Global.UserSettings.PlayInfo)
             {
                 // Grade D is the default for any Mark outside the range 6..10.
-                q = Global.i_d;
-                switch (a.Mark)
+                badge = Global.i_d;
+                switch (play.Mark)
                 {
                     case 10:
-                        q = Global.i_ss;
+                        badge = Global.i_ss;
                         break;
                     case 9:
-                        q = Global.i_s;
+                        badge = Global.i_s;
                         break;
                     case 8:
-                        q = Global.i_a;
+                        badge = Global.i_a;
                         break;
                     case 7:
-                        q = Global.i_b;
+                        badge = Global.i_b;
                         break;
                     case 6:
-                        q = Global.i_c;
+                        badge = Global.i_c;
                         break;
 
                 }
 
                 // A score of "0" marks a failed run.
-                vl.addItem(q, a.Name, a.Diff, a.Score == "0" ? "Failed!" : a.Score,a.Ship,a.MaxCombo);
+                history.addItem(badge, play.Name, play.Diff, play.Score == "0" ? "Failed!" : play.Score,play.Ship,play.MaxCombo);
             }
 
-            Elements.Add(vl);
+            Elements.Add(history);
             // Settings are saved each time the menu is built.
             saveSettings();
 
              }
 
-        void l_Change(object sender, EventArgs e)
+        void difficultyList_Change(object sender, EventArgs e)
         {
           Global.UserSettings.DIFFICULTY = (int)((_List)sender).curKey;
         }

@@ -31,21 +31,21 @@ namespace spacegame.Scenes
             curShip = Global.CurrentShip;
             ship_pic = new _Image(new Vector2(400,100), Global.Ships[curShip].bigImage);
             
-            Dictionary<object, String> q = new Dictionary<object,String>();
+            Dictionary<object, String> ships = new Dictionary<object,String>();
             // List keys must match indexes in Global.Ships, because the handler passes curKey
             // straight to SelectShip.
-            q.Add(0,"Small Ship");
-            q.Add(1, "Big Ship");
-            _List l = new _List(new Vector2(100,100), q, curShip);
-            l.setFrame(false);
-            l.Change += delegate(object o, EventArgs e)
+            ships.Add(0,"Small Ship");
+            ships.Add(1, "Big Ship");
+            _List shipList = new _List(new Vector2(100,100), ships, curShip);
+            shipList.setFrame(false);
+            shipList.Change += delegate(object o, EventArgs e)
             {
-                ((Game1)game).SelectShip((int)l.curKey);
+                ((Game1)game).SelectShip((int)shipList.curKey);
                 ship_pic.setImage(Global.Ships[Global.CurrentShip].bigImage);
                 
             };
 
-         Elements.Add(l);
+         Elements.Add(shipList);
          Elements.Add(back);
          Elements.Add(ship_pic);
         }

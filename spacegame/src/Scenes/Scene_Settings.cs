@@ -41,43 +41,43 @@ namespace spacegame.Scenes
 
             // The key types here are what the Change handlers unbox (bool, float, int), so a key
             // of any other type would throw InvalidCastException on change.
-            Dictionary<object, string> dd = new Dictionary<object,string>();
+            Dictionary<object, string> options = new Dictionary<object,string>();
 
-            dd.Add(true, "Particles");
-            dd.Add(false, "Prerender");
+            options.Add(true, "Particles");
+            options.Add(false, "Prerender");
 
-            _List ll = new _List(new Vector2(380, 290), dd, Global.UserSettings.USE_PARTICLES);
-            ll.Change += (o, e) => { Global.UserSettings.USE_PARTICLES = (bool)((_List)o).curKey;};
+            _List list = new _List(new Vector2(380, 290), options, Global.UserSettings.USE_PARTICLES);
+            list.Change += (o, e) => { Global.UserSettings.USE_PARTICLES = (bool)((_List)o).curKey;};
 
-            Elements.Add(ll);
+            Elements.Add(list);
 
 
-            dd = new Dictionary<object, string>();
+            options = new Dictionary<object, string>();
 
-            dd.Add(0.5f, "Low");
-            dd.Add(1.0f, "Medium");
-            dd.Add(1.5f, "High");
-            dd.Add(2f, "Higher");
-            dd.Add(4f, "Very High");
-            dd.Add(8f, "Fantastic");
+            options.Add(0.5f, "Low");
+            options.Add(1.0f, "Medium");
+            options.Add(1.5f, "High");
+            options.Add(2f, "Higher");
+            options.Add(4f, "Very High");
+            options.Add(8f, "Fantastic");
 
             // The initial value is PARTICLES_INTENSY, matched against float keys, so it needs to
             // be one of 0.5, 1, 1.5, 2, 4 or 8.
-            ll = new _List(new Vector2(380, 370), dd, Global.UserSettings.PARTICLES_INTENSY);
-            ll.Change += (o, e) => { Global.UserSettings.PARTICLES_INTENSY = (float)((_List)o).curKey; };
+            list = new _List(new Vector2(380, 370), options, Global.UserSettings.PARTICLES_INTENSY);
+            list.Change += (o, e) => { Global.UserSettings.PARTICLES_INTENSY = (float)((_List)o).curKey; };
 
-            Elements.Add(ll);
+            Elements.Add(list);
 
 
-            dd = new Dictionary<object, string>();
+            options = new Dictionary<object, string>();
 
-            dd.Add(true, "On");
-            dd.Add(false, "Off");
+            options.Add(true, "On");
+            options.Add(false, "Off");
 
-            ll = new _List(new Vector2(380, 450), dd, Global.UserSettings.USE_BLOOM);
-            ll.Change += (o, e) => { Global.UserSettings.USE_BLOOM = (bool)((_List)o).curKey; };
+            list = new _List(new Vector2(380, 450), options, Global.UserSettings.USE_BLOOM);
+            list.Change += (o, e) => { Global.UserSettings.USE_BLOOM = (bool)((_List)o).curKey; };
 
-            Elements.Add(ll);
+            Elements.Add(list);
 
 
 
@@ -86,24 +86,24 @@ namespace spacegame.Scenes
             next.Frame = false;
             Elements.Add(next);
 
-            dd = new Dictionary<object, string>();
+            options = new Dictionary<object, string>();
 
             // Keys are resolution indices passed to setResolution; index 3 has no entry, so it is
             // never offered from this list.
-            dd.Add(0, "1280x1024 5:4");
-            dd.Add(1, "1280x720 16:9");
-            dd.Add(2, "1280x800 16:10");
-            dd.Add(4, "1366x768 16:9");
+            options.Add(0, "1280x1024 5:4");
+            options.Add(1, "1280x720 16:9");
+            options.Add(2, "1280x800 16:10");
+            options.Add(4, "1366x768 16:9");
 
-            ll = new _List(new Vector2(380, 130), dd, Global.UserSettings.RESOLUTION);
+            list = new _List(new Vector2(380, 130), options, Global.UserSettings.RESOLUTION);
             // Applied at once, with no confirm step.
-            ll.Change +=
+            list.Change +=
                 (o, e) => {
                     Global.UserSettings.RESOLUTION = (int)((_List)o).curKey;
                     ((Game1)game).setResolution(Global.UserSettings.RESOLUTION);
                 };
         
-            Elements.Add(ll);
+            Elements.Add(list);
 
 
 
@@ -113,20 +113,20 @@ namespace spacegame.Scenes
             next.Frame = false;
             Elements.Add(next);
 
-            dd = new Dictionary<object, string>();
+            options = new Dictionary<object, string>();
 
-            dd.Add(true, "On");
-            dd.Add(false, "Off");
+            options.Add(true, "On");
+            options.Add(false, "Off");
 
-            ll = new _List(new Vector2(380, 210), dd, Global.UserSettings.VSYNC);
+            list = new _List(new Vector2(380, 210), options, Global.UserSettings.VSYNC);
             // V-Sync is also applied immediately, not only stored.
-            ll.Change += 
+            list.Change += 
                 (o, e) => {
                     Global.UserSettings.VSYNC = (bool)((_List)o).curKey;
                     ((Game1)game).setVsync(Global.UserSettings.VSYNC);
                 };
 
-            Elements.Add(ll);
+            Elements.Add(list);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace spacegame.Scenes
     {
 
 
-        _Image i;
+        _Image splash;
         _Button Next;
 
         RenderTarget2D offscr;
@@ -25,7 +25,7 @@ namespace spacegame.Scenes
 
         KeyboardState ks;
 
-        JalteBexEngine en = new JalteBexEngine();
+        JalteBexEngine music = new JalteBexEngine();
 
         bool stop = false;
 
@@ -37,15 +37,15 @@ namespace spacegame.Scenes
 
             Next = new _Button(new Rectangle(400, 500, 200, 80), "Continue");
 
-            i = new _Image(new Vector2(90, 30), Global.i_splash);
+            splash = new _Image(new Vector2(90, 30), Global.i_splash);
 
             Elements.Add(Next);
 
-            en.LoadSamples = true;
+            music.LoadSamples = true;
 
-            en.Prepare("Content/sound/main.wma");
-            en.setVolume(0.5f);
-            en.Play();
+            music.Prepare("Content/sound/main.wma");
+            music.setVolume(0.5f);
+            music.Play();
 
             Next.Click += new EventHandler(Next_Click);
 
@@ -56,9 +56,9 @@ namespace spacegame.Scenes
         {
             // stop makes Draw skip getSamples after the engine is disposed.
             stop = true;
-            en.Stop();
+            music.Stop();
 
-            en.Dispose();
+            music.Dispose();
 
 
             setScene(new Scene_Menu(game));
@@ -80,19 +80,19 @@ namespace spacegame.Scenes
             if (!stop)
             {
                 // Sample 0 drives the shader strength, scaled by 5.
-                float[] smp = en.getSamples(1600);
+                float[] samples = music.getSamples(1600);
 
-                interf.Parameters["pow"].SetValue(smp[0] * 5);
+                interf.Parameters["pow"].SetValue(samples[0] * 5);
 
                 spriteBatch.Begin();
 
-                i.Draw(spriteBatch);
+                splash.Draw(spriteBatch);
 
                 Color c = new Color(255, 0, 0);
 
                 // Every second sample is drawn. The colour shifts by byte steps over index ranges,
                 // e.g. G rises to about 127 over the first 255 entries.
-                for (int j = 0; j < smp.Count(); j += 2)
+                for (int j = 0; j < samples.Count(); j += 2)
                 {
                     if (j < 255)
                     {
@@ -118,7 +118,7 @@ namespace spacegame.Scenes
                         c.G += 1;
                     }
 
-                    spriteBatch.Draw(Global.s_dot2, new Vector2(110 + j / 2, 300 - smp[j] * 100), c);
+                    spriteBatch.Draw(Global.s_dot2, new Vector2(110 + j / 2, 300 - samples[j] * 100), c);
 
                 }
 

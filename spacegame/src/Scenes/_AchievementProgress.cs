@@ -53,7 +53,7 @@ namespace spacegame.Scenes {
             label2.sFont = Global.i_font16;
             label2.Frame = false;
         }
-        int v = 0;
+        int step = 0;
         int fVal = 0;
         public override void Update() {
             pb.Update();
@@ -62,13 +62,13 @@ namespace spacegame.Scenes {
             // the first call as addVal/30, with a minimum of 1, and it is never reset. Example: 95
             // gives steps of 3 over 32 updates, the last one being 2.
             if (addVal > 0) {
-                if (v == 0) {
-                    v = addVal / 30;
-                    if (v == 0) v = 1;
+                if (step == 0) {
+                    step = addVal / 30;
+                    if (step == 0) step = 1;
                 }
-                if (addVal < v) v = addVal;
-                addVal -= v;
-                pb.Value += v;
+                if (addVal < step) step = addVal;
+                addVal -= step;
+                pb.Value += step;
             }
             // A full bar recolours both labels.
             if (!(pb.Value < pb.Maximum)) {
