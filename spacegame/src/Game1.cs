@@ -220,7 +220,6 @@ namespace spacegame
                         new System.Xml.Serialization.XmlSerializer(typeof(Settings));
                     using (file = new System.IO.StreamReader("Settings.xml"))
                         Global.UserSettings = (Settings)reader.Deserialize(file);
-                    file.Close();
                 }
 
 
@@ -230,7 +229,6 @@ namespace spacegame
                         new System.Xml.Serialization.XmlSerializer(typeof(List<List<Slot>>));
                     using (file = new System.IO.StreamReader("ShipWeapons.xml"))
                         Global.SavedSlots = (List<List<Slot>>)reader.Deserialize(file);
-                    file.Close();
 
                     // Saved slot lists are matched to ships by index. A file holding more lists
                     // than there are ships throws, and the catch below hides it.

@@ -78,24 +78,24 @@ namespace spacegame.GameEngine
         public static Dictionary<int, string> Weapons;  // Словарь оружия
         public static Dictionary<int, WeaponUpgrades> WeapGrades;   // Словарь улучшений оружия: текущий уровень и макс @уровень оружия
 
-        public static Texture2D i_a;    // кадр для зоны 1
-        public static Texture2D i_b;    // кадр для зоны 2
-        public static Texture2D i_c;    // кадр для зоны 3
-        public static Texture2D i_d;    // кадр для зоны 4
-        public static Texture2D i_s;    // кадр для зоны 5, вид звезда под лупой
-        public static Texture2D i_ss;   // кадр для зоны 5, только слоты, 
+        public static Texture2D i_a;    // оценка A
+        public static Texture2D i_b;    // оценка B
+        public static Texture2D i_c;    // оценка C
+        public static Texture2D i_d;    // оценка D
+        public static Texture2D i_s;    // оценка S
+        public static Texture2D i_ss;   // оценка SS
         public static Texture2D i_done;
         public static Texture2D i_pause;    // кадр выбора "продолжить-выйти"
         public static Texture2D i_splash;   // заставка
         public static SpriteFont i_font24;  
         public static SpriteFont i_font16;  // Два наименования шрифта: большой 24 и маленький 16
 
-        public static Texture2D i_m_icon;   // иконки Main, быстрой кнопки
-        public static Texture2D i_b_icon;   // иконка sBack, маленькой иконки возврата
-        public static Texture2D i_g_icon;   // иконки GameplayMenu 
-        public static Texture2D i_bo_icon;  // иконка вызова настроек
-        public static Texture2D i_e_icon;   // иконка выбора уровня
-        public static Texture2D i_frame;    // кадр для настроек
+        public static Texture2D i_m_icon;   // иконка ракет (Missile)
+        public static Texture2D i_b_icon;   // иконка луча (Beam)
+        public static Texture2D i_g_icon;   // иконка пушки (Gun)
+        public static Texture2D i_bo_icon;  // иконка бомбы (Bomb)
+        public static Texture2D i_e_icon;   // иконка пустого слота (Empty)
+        public static Texture2D i_frame;    // рамка выбранного слота
 
         public static SoundEffect sfx_ready;    // SFX начала уровня
         public static SoundEffect sfx_go;       // SFX начала уровня - GO!

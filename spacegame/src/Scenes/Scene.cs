@@ -32,8 +32,6 @@ namespace spacegame.Scenes
                     // data.xml.
                     xmlReader.XmlResolver = null;
                     Unlocks = (XMLSerializableDictionary.SerializableDictionary<string, Unlock>)xmlSerializer.Deserialize(xmlReader);
-                    stream.Close();
-                    stream.Dispose();
                 }
             }
             else
